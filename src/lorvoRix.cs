@@ -1,0 +1,237 @@
+using System;
+using System.Text;
+
+namespace netPager
+{
+  /// <summary>
+  /// Same paging rules as Pager without the Web Forms control base or ViewState: plain properties,
+  /// and every part of the bar is always rendered.
+  /// </summary>
+  public  class lorvoRix
+    {
+        public int PageSize
+        {
+            get { return pageSize; }
+            set { pageSize = value; }
+        }
+        public int CurrentPageIndex
+        {
+            get
+            {
+                return getPageIndex();
+            }
+        }
+        public int NumberCount
+        {
+            get { return numberCount; }
+            set { numberCount = value; }
+        }
+        private int pageSize = 10;
+        private int numberCount = 5;
+        /// <summary>
+        /// Defaults to 1, not 5 as in Pager; with 1, "next" and "last" always give page 1 unless
+        /// PageAll is set first.
+        /// </summary>
+        private int pageAll = 1;
+        private string flag = "first";
+        private string cssClass = "green";
+        private string cssCurrent = "current";
+        private string first = "首页";
+        private string pre = "上一页";
+        private string next = "下一页";
+        private string last = "末页";
+        /// <summary>
+        /// Static, so one value is shared by all instances and requests in the application domain;
+        /// "pre" and "next" step from whatever value it last held.
+        /// </summary>
+        private static int pageIndex = 1;
+        public int PageAll
+        {
+            get { return pageAll; }
+            set { pageAll = value; }
+        }
+     
+        private  System.Web.HttpRequest Request
+        {
+            get { return System.Web.HttpContext.Current.Request; }
+        }
+
+        public  string CssClass
+        {
+            get { return cssClass; }
+            set { cssClass = value; }
+        }
+
+        public  string CssCurrent
+        {
+            get { return cssCurrent; }
+            set { cssCurrent = value; }
+        }
+
+        public  string First
+        {
+            get { return first; }
+            set { first = value; }
+        }
+        public string Pre
+        {
+            get { return pre; }
+            set { pre = value; }
+        }
+        public string Next
+        {
+            get { return next; }
+            set { next = value; }
+        }
+        public string Last
+        {
+            get { return last; }
+            set { last = value; }
+        }
+        //页数索引
+        private int getPageIndex()
+        {
+            // Each branch stores its result in pageIndex, which rendHtml reads, so
+            // CurrentPageIndex must be read before rendering.
+            if (Request.QueryString["pager"] == null && Request.QueryString["flag"] == null)
+            {
+                pageIndex = 1;
+                return pageIndex;
+            }
+            if (Request.QueryString["pager"] == null && Request.QueryString["flag"] != null)
+            {
+                flag = Request.QueryString["flag"].ToString();
+                if (flag == "first")
+                {
+
+                    pageIndex = 1;
+                    return pageIndex;
+                }
+                if (flag == "pre")
+                {
+                    pageIndex--;
+                    if (pageIndex > 0)
+                    {
+                        return pageIndex;
+                    }
+                    if (pageIndex <= 0)
+                    {
+                        pageIndex = 1;
+                        return pageIndex;
+
+                    }
+                }
+                if (flag == "next")
+                {
+                    pageIndex++;
+                    if (pageIndex <= pageAll)
+                    {
+                        return pageIndex;
+                    }
+                    if (pageIndex > pageAll)
+                    {
+                        pageIndex = pageAll;
+                        return pageIndex;
+                    }
+                }
+                if (flag == "last")
+                {
+                    pageIndex = pageAll;
+                    return pageIndex;
+                }
+
+            }
+            if (Request.QueryString["pager"] != null && Request.QueryString["flag"] == null)
+            {
+                // Throws FormatException or OverflowException for text that is not a valid int;
+                // any parsed number is kept in pageIndex even when it lies outside 1 to pageAll.
+                pageIndex = Convert.ToInt32(Request.QueryString["pager"].ToString());
+                if (pageIndex == 1)
+                {
+                    return pageIndex;
+                }
+                if (pageIndex > 1 && pageIndex <= pageAll)//有个先决条件
+                {
+                    return pageIndex;
+                }
+            }
+            // Reached when both parameters are present or "flag" is unrecognised; pageIndex keeps
+            // its previous value.
+            return pageIndex;
+        }
+
+        public string rendHtml()
+        {
+            System.Text.StringBuilder builder = new StringBuilder();
+           
+            builder.Append("<div class="+cssClass+">");
+           
+            builder.Append(" <a href=\"?flag=first\"><span >" + first + "</span></a>");
+
+            builder.Append("<a href=\"?flag=pre\"><span>" + pre + "</span></a>");
+
+
+
+            // With the default pageAll of 1, page 1 matches both this block and the last-page
+            // block, so two number runs are written.
+            if (pageIndex == 1)
+            {
+                builder.Append("<a href=\"?pager=1\"><span class=" + cssCurrent + ">1</span></a>");
+
+                for (int i = 1; i < numberCount; i++)
+                {
+                    builder.Append("<a href=\"?pager=" + (i + 1) + "\"><span>" + (i + 1) + "</span></a>");
+
+                }
+                builder.Append("  <a href=\"#\"><span>……</span></a>");
+            }
+            if (pageIndex > 1 && pageIndex < pageAll)
+            {
+                int pageTempIndex = pageIndex;
+                int temp = 3;
+                builder.Append("<a href=\"?pager=" + pageTempIndex + "\"><span class=" + cssCurrent + ">" + pageTempIndex +
+                     "</span></a>");
+
+                for (int i = pageTempIndex + 1; i < pageTempIndex + numberCount; i++)
+                {
+                    builder.Append("<a href=\"?pager=" + i + "\"><span>" + i + "</span></a>");
+                    temp++;
+                }
+                builder.Append("  <a href=\"#\"><span>……</span></a>");
+            }
+            if (pageIndex == pageAll)
+            {
+                // The window starts four pages back; at page 10 with numberCount 5 it links pages
+                // 6 to 10.
+                int pageTempIndex = pageIndex - 4;
+                int temp = 3;
+                builder.Append("<a href=\"?pager=" + pageTempIndex + "\"><span class=" + cssCurrent + ">" + pageTempIndex +
+                     "</span></a>");
+
+                for (int i = pageTempIndex + 1; i < pageTempIndex + numberCount; i++)
+                {
+                    builder.Append("<a href=\"?pager=" + i + "\"><span>" + i + "</span></a>");
+                    temp++;
+
+                }
+                builder.Append("  <a href=\"#\"><span>……</span></a>");
+
+            }
+
+            builder.Append(" <a href=\"?flag=next\"><span>" + next + "</span></a>");
+          
+            builder.Append(" <a href=\"?flag=last\"><span>" + last + "</span></a>");
+          
+
+            // The jump box always starts at 1; go() must be defined by the hosting page.
+            builder.Append("<input type=\"text\" value=\"1\"/>");
+            builder.Append("<input  type=\"button\" value=\"Go\" onclick=\"go()\"/>");
+
+            builder.Append("</div>");
+
+
+            return builder.ToString();
+
+        }
+    }
+}
