@@ -162,9 +162,7 @@ namespace netPager
         {
             get 
             {
-                // This fallback text is not the same as the "<上一页" shown in DefaultValue; the
-                // designer shows the attribute value, and runtime uses this one.
-                pre = "上一页";
+                pre = "<上一页";
                 if (ViewState["pre"]!=null)
                 {
                     pre = ViewState["pre"].ToString();
@@ -183,8 +181,7 @@ namespace netPager
         {
             get
             {
-                // This fallback text is not the same as the "下一页>" shown in DefaultValue.
-                next = "下一页";
+                next = "下一页>";
                 if (ViewState["next"]!=null)
                 {
                     next = ViewState["next"].ToString();
@@ -376,9 +373,8 @@ namespace netPager
        
 
         /// <summary>
-        /// Builds the markup from the backing fields, not the properties; a value restored only
-        /// into ViewState appears here only after its property has been read or set on this
-        /// request.
+        /// Builds the markup from the properties, so a value restored only into ViewState
+        /// appears as well.
         /// </summary>
         public string rendHtml()
         {
@@ -386,27 +382,27 @@ namespace netPager
           
             // The class value is written without quotes, so a CssClass containing a space ends the
             // attribute at the first word.
-            builder.Append("<div class="+cssClass+">");
-            if (isShowFirst)
+            builder.Append("<div class="+CssClass+">");
+            if (IsShowFirst)
             {
-                builder.Append(" <a href=\"?flag=first\"><span >"+first+"</span></a>");
+                builder.Append(" <a href=\"?flag=first\"><span >"+First+"</span></a>");
             }
             
       
-            builder.Append("<a href=\"?flag=pre\"><span>"+pre+"</span></a>");
+            builder.Append("<a href=\"?flag=pre\"><span>"+Pre+"</span></a>");
            
 
-            if (isShowNumber)
+            if (IsShowNumber)
             {
                 // Exactly one of the three number blocks runs, chosen by pageIndex; when pageAll
                 // is 1, page 1 matches both the first and the last block and both are written.
                 if (pageIndex==1)
                 {
-                    builder.Append("<a href=\"?pager=1\"><span class="+cssCurrent+">1</span></a>");
+                    builder.Append("<a href=\"?pager=1\"><span class="+CssCurrent+">1</span></a>");
 
                     // Links 1 to numberCount follow; with numberCount 5 that is pages 1 to 5,
                     // whatever pageAll is.
-                    for (int i = 1; i < numberCount; i++)
+                    for (int i = 1; i < NumberCount; i++)
                     {
                         builder.Append("<a href=\"?pager=" + (i + 1) + "\"><span>" + (i + 1) + "</span></a>");
 
@@ -417,12 +413,12 @@ namespace netPager
                 {
                     int pageTempIndex = pageIndex;
                     int temp = 3;
-                    builder.Append("<a href=\"?pager=" + pageTempIndex + "\"><span class="+cssCurrent+">" + pageTempIndex +
+                    builder.Append("<a href=\"?pager=" + pageTempIndex + "\"><span class="+CssCurrent+">" + pageTempIndex +
                          "</span></a>");
                
                     // The window starts at the current page and runs numberCount pages forward; at
                     // page 3 with numberCount 5 it links pages 3 to 7.
-                    for (int i = pageTempIndex+1; i < pageTempIndex + numberCount; i++)
+                    for (int i = pageTempIndex+1; i < pageTempIndex + NumberCount; i++)
                     {
                         builder.Append("<a href=\"?pager=" + i + "\"><span>" + i + "</span></a>");
                         temp++;
@@ -431,19 +427,18 @@ namespace netPager
                 }
                 if (pageIndex==pageAll)
                 {
-                    // The window starts four pages back; at page 10 it links pages 6 to 10, with
-                    // page 6 carrying the current style.
-                    int pageTempIndex = pageIndex-4;
+                    // The window is the NumberCount pages that end at the current page, which
+                    // carries the current style.
+                    int pageTempIndex = pageIndex-NumberCount+1;
                     int temp = 3;
-                    builder.Append("<a href=\"?pager=" + pageTempIndex + "\"><span class="+cssCurrent+">" + pageTempIndex +
-                         "</span></a>");
-
-                    for (int i = pageTempIndex + 1; i < pageTempIndex + numberCount; i++)
+                    for (int i = pageTempIndex; i < pageIndex; i++)
                     {
                         builder.Append("<a href=\"?pager=" + i + "\"><span>" + i + "</span></a>");
                         temp++;
                        
                     }
+                    builder.Append("<a href=\"?pager=" + pageIndex + "\"><span class="+CssCurrent+">" + pageIndex +
+                         "</span></a>");
                     builder.Append("  <a href=\"#\"><span>……</span></a>");
                 
                 }
@@ -453,13 +448,13 @@ namespace netPager
         
            
             
-            builder.Append(" <a href=\"?flag=next\"><span>"+next+"</span></a>");
-            if (isShowLast)
+            builder.Append(" <a href=\"?flag=next\"><span>"+Next+"</span></a>");
+            if (IsShowLast)
             {
-                builder.Append(" <a href=\"?flag=last\"><span>" + last + "</span></a>");
+                builder.Append(" <a href=\"?flag=last\"><span>" + Last + "</span></a>");
             }
             
-            if (isShowGo)
+            if (IsShowGo)
             {
                 // The jump box always starts at 1; the button calls a script function go() that
                 // the hosting page has to supply.

@@ -201,19 +201,18 @@ namespace netPager
             }
             if (pageIndex == pageAll)
             {
-                // The window starts four pages back; at page 10 with numberCount 5 it links pages
-                // 6 to 10.
-                int pageTempIndex = pageIndex - 4;
+                // The window is the numberCount pages that end at the current page, which carries
+                // the current style.
+                int pageTempIndex = pageIndex - numberCount + 1;
                 int temp = 3;
-                builder.Append("<a href=\"?pager=" + pageTempIndex + "\"><span class=" + cssCurrent + ">" + pageTempIndex +
-                     "</span></a>");
-
-                for (int i = pageTempIndex + 1; i < pageTempIndex + numberCount; i++)
+                for (int i = pageTempIndex; i < pageIndex; i++)
                 {
                     builder.Append("<a href=\"?pager=" + i + "\"><span>" + i + "</span></a>");
                     temp++;
 
                 }
+                builder.Append("<a href=\"?pager=" + pageIndex + "\"><span class=" + cssCurrent + ">" + pageIndex +
+                     "</span></a>");
                 builder.Append("  <a href=\"#\"><span>……</span></a>");
 
             }
