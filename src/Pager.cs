@@ -379,6 +379,8 @@ namespace netPager
         public string rendHtml()
         {
             StringBuilder builder = new StringBuilder();
+            // Read once from ViewState; the number loops below test it on every pass.
+            int numberCount = NumberCount;
           
             // The class value is written without quotes, so a CssClass containing a space ends the
             // attribute at the first word.
@@ -402,7 +404,7 @@ namespace netPager
 
                     // Links 1 to numberCount follow; with numberCount 5 that is pages 1 to 5,
                     // whatever pageAll is.
-                    for (int i = 1; i < NumberCount; i++)
+                    for (int i = 1; i < numberCount; i++)
                     {
                         builder.Append("<a href=\"?pager=" + (i + 1) + "\"><span>" + (i + 1) + "</span></a>");
 
@@ -418,7 +420,7 @@ namespace netPager
                
                     // The window starts at the current page and runs numberCount pages forward; at
                     // page 3 with numberCount 5 it links pages 3 to 7.
-                    for (int i = pageTempIndex+1; i < pageTempIndex + NumberCount; i++)
+                    for (int i = pageTempIndex+1; i < pageTempIndex + numberCount; i++)
                     {
                         builder.Append("<a href=\"?pager=" + i + "\"><span>" + i + "</span></a>");
                         temp++;
@@ -427,9 +429,9 @@ namespace netPager
                 }
                 if (pageIndex==pageAll)
                 {
-                    // The window is the NumberCount pages that end at the current page, which
+                    // The window is the numberCount pages that end at the current page, which
                     // carries the current style.
-                    int pageTempIndex = pageIndex-NumberCount+1;
+                    int pageTempIndex = pageIndex-numberCount+1;
                     int temp = 3;
                     for (int i = pageTempIndex; i < pageIndex; i++)
                     {
