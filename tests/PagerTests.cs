@@ -82,12 +82,12 @@ namespace netPager.Tests
 
         public static IEnumerable<object[]> Readers()
         {
-            yield return new object[] { "Pager", new Func<int>(() => new Pager { PageAll = 10 }.CurrentPageIndex) };
-            yield return new object[] { "lorvoRix", new Func<int>(() => new lorvoRix { PageAll = 10 }.CurrentPageIndex) };
+            yield return new object[] { new Func<int>(() => new Pager { PageAll = 10 }.CurrentPageIndex) };
+            yield return new object[] { new Func<int>(() => new lorvoRix { PageAll = 10 }.CurrentPageIndex) };
         }
 
         [Theory, MemberData(nameof(Readers))]
-        public void PageNumberStaysWithinOneAndPageAll(string type, Func<int> read)
+        public void PageNumberStaysWithinOneAndPageAll(Func<int> read)
         {
             Request("pager=2");
             Assert.Equal(2, read());
