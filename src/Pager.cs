@@ -29,7 +29,17 @@ namespace netPager
         private bool isShowLast = true;
         private bool isShowNumber = true;
         private bool isShowGo = true;
-        private static int pageIndex = 1;
+
+        // The current page, kept in each visitor's session under this pager's UniqueID.
+        private int pageIndex
+        {
+            get
+            {
+                object value = HttpContext.Current.Session["pageIndex" + UniqueID];
+                return value == null ? 1 : (int)value;
+            }
+            set { HttpContext.Current.Session["pageIndex" + UniqueID] = value; }
+        }
 
         
         #region 属性
@@ -293,9 +303,9 @@ namespace netPager
         //页数索引
         private int getPageIndex()
         {
-            // Each branch also stores its result in the static pageIndex, which rendHtml reads
-            // afterwards, so CurrentPageIndex must be read before rendering for the links to
-            // follow the request.
+            // Each branch also stores its result in pageIndex, which rendHtml reads afterwards,
+            // so CurrentPageIndex must be read before rendering for the links to follow the
+            // request.
             if (Request.QueryString["pager"]==null&&Request.QueryString["flag"]==null)
             {
                 pageIndex = 1;
@@ -312,9 +322,7 @@ namespace netPager
                 }
                 if (flag == "pre")
                 {
-                    // "pre" and "next" step from whatever value pageIndex last held; the field is
-                    // static, so that value is shared by every Pager instance and every request in
-                    // the application domain.
+                    // "pre" and "next" step from the page this visitor last had on this pager.
                     pageIndex--;
                     if (pageIndex > 0)
                     {
@@ -359,12 +367,13 @@ namespace netPager
                 {
                     return pageIndex;
                 }
-                // A number above pageAll, or zero or below, matches neither test but has already
-                // been stored in pageIndex and falls through to the final return unchanged.
                 if (pageIndex > 1&&pageIndex<=pageAll)//有个先决条件
                 {
                     return pageIndex;
                 }
+                // A number outside 1 to pageAll is brought to the nearest end.
+                pageIndex = Math.Max(Math.Min(pageIndex, pageAll), 1);
+                return pageIndex;
             }
             // Reached when both "pager" and "flag" are present, or when "flag" has an unrecognised
             // value; pageIndex then keeps the value from the previous read.
@@ -396,15 +405,13 @@ namespace netPager
 
             if (IsShowNumber)
             {
-                // Exactly one of the three number blocks runs, chosen by pageIndex; when pageAll
-                // is 1, page 1 matches both the first and the last block and both are written.
+                // Exactly one of the three number blocks runs, chosen by pageIndex; each links
+                // no page outside 1 to pageAll.
                 if (pageIndex==1)
                 {
                     builder.Append("<a href=\"?pager=1\"><span class="+CssCurrent+">1</span></a>");
 
-                    // Links 1 to numberCount follow; with numberCount 5 that is pages 1 to 5,
-                    // whatever pageAll is.
-                    for (int i = 1; i < numberCount; i++)
+                    for (int i = 1; i < Math.Min(numberCount, pageAll); i++)
                     {
                         builder.Append("<a href=\"?pager=" + (i + 1) + "\"><span>" + (i + 1) + "</span></a>");
 
@@ -418,20 +425,20 @@ namespace netPager
                     builder.Append("<a href=\"?pager=" + pageTempIndex + "\"><span class="+CssCurrent+">" + pageTempIndex +
                          "</span></a>");
                
-                    // The window starts at the current page and runs numberCount pages forward; at
-                    // page 3 with numberCount 5 it links pages 3 to 7.
-                    for (int i = pageTempIndex+1; i < pageTempIndex + numberCount; i++)
+                    // The window starts at the current page and runs numberCount pages forward,
+                    // ending at pageAll at the latest.
+                    for (int i = pageTempIndex+1; i < Math.Min(pageTempIndex + numberCount, pageAll + 1); i++)
                     {
                         builder.Append("<a href=\"?pager=" + i + "\"><span>" + i + "</span></a>");
                         temp++;
                     }
                     builder.Append("  <a href=\"#\"><span>……</span></a>");
                 }
-                if (pageIndex==pageAll)
+                if (pageIndex==pageAll&&pageIndex>1)
                 {
                     // The window is the numberCount pages that end at the current page, which
-                    // carries the current style.
-                    int pageTempIndex = pageIndex-numberCount+1;
+                    // carries the current style, starting at page 1 at the earliest.
+                    int pageTempIndex = Math.Max(pageIndex-numberCount+1, 1);
                     int temp = 3;
                     for (int i = pageTempIndex; i < pageIndex; i++)
                     {

@@ -41,10 +41,17 @@ namespace netPager
         private string next = "下一页";
         private string last = "末页";
         /// <summary>
-        /// Static, so one value is shared by all instances and requests in the application domain;
-        /// "pre" and "next" step from whatever value it last held.
+        /// Kept in each visitor's session; "pre" and "next" step from the value it last held.
         /// </summary>
-        private static int pageIndex = 1;
+        private int pageIndex
+        {
+            get
+            {
+                object value = System.Web.HttpContext.Current.Session["lorvoRix.pageIndex"];
+                return value == null ? 1 : (int)value;
+            }
+            set { System.Web.HttpContext.Current.Session["lorvoRix.pageIndex"] = value; }
+        }
         public int PageAll
         {
             get { return pageAll; }
@@ -143,8 +150,7 @@ namespace netPager
             }
             if (Request.QueryString["pager"] != null && Request.QueryString["flag"] == null)
             {
-                // Throws FormatException or OverflowException for text that is not a valid int;
-                // any parsed number is kept in pageIndex even when it lies outside 1 to pageAll.
+                // Throws FormatException or OverflowException for text that is not a valid int.
                 pageIndex = Convert.ToInt32(Request.QueryString["pager"].ToString());
                 if (pageIndex == 1)
                 {
@@ -154,6 +160,9 @@ namespace netPager
                 {
                     return pageIndex;
                 }
+                // A number outside 1 to pageAll is brought to the nearest end.
+                pageIndex = Math.Max(Math.Min(pageIndex, pageAll), 1);
+                return pageIndex;
             }
             // Reached when both parameters are present or "flag" is unrecognised; pageIndex keeps
             // its previous value.
@@ -172,13 +181,12 @@ namespace netPager
 
 
 
-            // With the default pageAll of 1, page 1 matches both this block and the last-page
-            // block, so two number runs are written.
+            // Exactly one number block runs; none links a page outside 1 to pageAll.
             if (pageIndex == 1)
             {
                 builder.Append("<a href=\"?pager=1\"><span class=" + cssCurrent + ">1</span></a>");
 
-                for (int i = 1; i < numberCount; i++)
+                for (int i = 1; i < Math.Min(numberCount, pageAll); i++)
                 {
                     builder.Append("<a href=\"?pager=" + (i + 1) + "\"><span>" + (i + 1) + "</span></a>");
 
@@ -192,18 +200,18 @@ namespace netPager
                 builder.Append("<a href=\"?pager=" + pageTempIndex + "\"><span class=" + cssCurrent + ">" + pageTempIndex +
                      "</span></a>");
 
-                for (int i = pageTempIndex + 1; i < pageTempIndex + numberCount; i++)
+                for (int i = pageTempIndex + 1; i < Math.Min(pageTempIndex + numberCount, pageAll + 1); i++)
                 {
                     builder.Append("<a href=\"?pager=" + i + "\"><span>" + i + "</span></a>");
                     temp++;
                 }
                 builder.Append("  <a href=\"#\"><span>……</span></a>");
             }
-            if (pageIndex == pageAll)
+            if (pageIndex == pageAll && pageIndex > 1)
             {
                 // The window is the numberCount pages that end at the current page, which carries
-                // the current style.
-                int pageTempIndex = pageIndex - numberCount + 1;
+                // the current style, starting at page 1 at the earliest.
+                int pageTempIndex = Math.Max(pageIndex - numberCount + 1, 1);
                 int temp = 3;
                 for (int i = pageTempIndex; i < pageIndex; i++)
                 {

@@ -4,10 +4,11 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Web;
+using System.Web.SessionState;
 using System.Web.UI;
 using Xunit;
 
-// pageIndex is static in both classes, so no two tests may run at once.
+// The tests share one visitor's session, which keeps the page number, so no two may run at once.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace netPager.Tests
@@ -22,9 +23,17 @@ namespace netPager.Tests
             public void Restore(object state) { LoadViewState(state); }
         }
 
-        private static void Request(string query)
+        private static HttpSessionStateContainer NewVisitor()
+        {
+            return new HttpSessionStateContainer("", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
+        }
+
+        private static readonly HttpSessionStateContainer visitor = NewVisitor();
+
+        private static void Request(string query, HttpSessionStateContainer session = null)
         {
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", query), new HttpResponse(new StringWriter()));
+            SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, session ?? visitor);
         }
 
         private static string Render(Pager pager)
@@ -42,15 +51,24 @@ namespace netPager.Tests
         [Fact]
         public void PagerFollowsTheRequest()
         {
-            Pager pager = new Pager { PageAll = 10 };
+            Pager pager = new Pager { ID = "top", PageAll = 10 };
+            Pager bottom = new Pager { ID = "bottom", PageAll = 10 };
             Request("pager=3");
             Assert.Equal(3, pager.CurrentPageIndex);
+            Assert.Equal(3, bottom.CurrentPageIndex);
             Request("flag=next");
             Assert.Equal(4, pager.CurrentPageIndex);
+            Assert.Equal(4, bottom.CurrentPageIndex);
             string html = Render(pager);
             Assert.Contains("<span class=current>4</span>", html);
             Assert.Contains("<span><上一页</span>", html);
             Assert.Contains("<span>下一页></span>", html);
+
+            // Another visitor's paging leaves this visitor's page alone.
+            Request("pager=7", NewVisitor());
+            Assert.Equal(7, pager.CurrentPageIndex);
+            Request("flag=pre");
+            Assert.Equal(3, pager.CurrentPageIndex);
         }
 
         [Fact]
@@ -78,6 +96,11 @@ namespace netPager.Tests
             Assert.Contains("<span class=current>4</span>", html);
             Assert.Contains("<span>Forward</span>", html);
             Assert.Contains("onclick=\"go()\"", html);
+
+            Request("pager=8", NewVisitor());
+            Assert.Equal(8, bar.CurrentPageIndex);
+            Request("flag=next");
+            Assert.Equal(5, bar.CurrentPageIndex);
         }
 
         public static IEnumerable<object[]> Readers()
@@ -94,6 +117,10 @@ namespace netPager.Tests
             Request("flag=pre");
             Assert.Equal(1, read());
             Assert.Equal(1, read());
+            Request("pager=0");
+            Assert.Equal(1, read());
+            Request("pager=11");
+            Assert.Equal(10, read());
             Request("pager=9");
             Assert.Equal(9, read());
             Request("flag=next");
@@ -119,18 +146,23 @@ namespace netPager.Tests
             Assert.DoesNotContain("go()", Render(new Pager { IsShowGo = false }));
         }
 
-        [Fact]
-        public void LastPageWindowEndsAtTheCurrentPage()
+        [Theory]
+        [InlineData("flag=last", 10, 3, 10, "8 9 10")]
+        [InlineData("pager=8", 9, 5, 8, "8 9")]
+        [InlineData("pager=1", 2, 5, 1, "1 2")]
+        [InlineData("pager=2", 2, 5, 2, "1 2")]
+        [InlineData("pager=1", 1, 5, 1, "1")]
+        public void NumberWindowLinksOnlyPagesFromOneToPageAll(string query, int pageAll, int numberCount, int current, string window)
         {
-            Request("flag=last");
-            Pager pager = new Pager { PageAll = 10, NumberCount = 3 };
-            lorvoRix bar = new lorvoRix { PageAll = 10, NumberCount = 3 };
-            Assert.Equal(10, pager.CurrentPageIndex);
-            Assert.Equal(10, bar.CurrentPageIndex);
+            Request(query);
+            Pager pager = new Pager { PageAll = pageAll, NumberCount = numberCount };
+            lorvoRix bar = new lorvoRix { PageAll = pageAll, NumberCount = numberCount };
+            Assert.Equal(current, pager.CurrentPageIndex);
+            Assert.Equal(current, bar.CurrentPageIndex);
             foreach (string html in new[] { Render(pager), bar.rendHtml() })
             {
-                Assert.Equal(new[] { "8", "9", "10" }, Numbers(html));
-                Assert.Contains("<span class=current>10</span>", html);
+                Assert.Equal(window.Split(' '), Numbers(html));
+                Assert.Contains("<span class=current>" + current + "</span>", html);
             }
         }
 
