@@ -421,7 +421,6 @@ namespace netPager
                 if (pageIndex>1&&pageIndex<pageAll)
                 {
                     int pageTempIndex = pageIndex;
-                    int temp = 3;
                     builder.Append("<a href=\"?pager=" + pageTempIndex + "\"><span class="+CssCurrent+">" + pageTempIndex +
                          "</span></a>");
                
@@ -430,7 +429,6 @@ namespace netPager
                     for (int i = pageTempIndex+1; i < Math.Min(pageTempIndex + numberCount, pageAll + 1); i++)
                     {
                         builder.Append("<a href=\"?pager=" + i + "\"><span>" + i + "</span></a>");
-                        temp++;
                     }
                     builder.Append("  <a href=\"#\"><span>……</span></a>");
                 }
@@ -439,11 +437,9 @@ namespace netPager
                     // The window is the numberCount pages that end at the current page, which
                     // carries the current style, starting at page 1 at the earliest.
                     int pageTempIndex = Math.Max(pageIndex-numberCount+1, 1);
-                    int temp = 3;
                     for (int i = pageTempIndex; i < pageIndex; i++)
                     {
                         builder.Append("<a href=\"?pager=" + i + "\"><span>" + i + "</span></a>");
-                        temp++;
                        
                     }
                     builder.Append("<a href=\"?pager=" + pageIndex + "\"><span class="+CssCurrent+">" + pageIndex +
