@@ -313,7 +313,7 @@ namespace netPager
             }
             if (Request.QueryString["pager"] == null && Request.QueryString["flag"] != null)
             {
-                flag = Request.QueryString["flag"].ToString();
+                flag = Request.QueryString["flag"];
                 if (flag == "first")
                 {
 
@@ -362,7 +362,7 @@ namespace netPager
             {
                 // Convert.ToInt32 throws FormatException for non-numeric text and
                 // OverflowException for values outside the int range.
-                pageIndex = Convert.ToInt32(Request.QueryString["pager"].ToString());
+                pageIndex = Convert.ToInt32(Request.QueryString["pager"]);
                 if (pageIndex == 1)
                 {
                     return pageIndex;

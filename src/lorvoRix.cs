@@ -107,7 +107,7 @@ namespace netPager
             }
             if (Request.QueryString["pager"] == null && Request.QueryString["flag"] != null)
             {
-                flag = Request.QueryString["flag"].ToString();
+                flag = Request.QueryString["flag"];
                 if (flag == "first")
                 {
 
@@ -151,7 +151,7 @@ namespace netPager
             if (Request.QueryString["pager"] != null && Request.QueryString["flag"] == null)
             {
                 // Throws FormatException or OverflowException for text that is not a valid int.
-                pageIndex = Convert.ToInt32(Request.QueryString["pager"].ToString());
+                pageIndex = Convert.ToInt32(Request.QueryString["pager"]);
                 if (pageIndex == 1)
                 {
                     return pageIndex;
