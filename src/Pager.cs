@@ -484,9 +484,7 @@ namespace netPager
         {
 
            // All output comes from rendHtml; child controls are never rendered.
-           string html = rendHtml();
-
-            writer.Write(html);
+            writer.Write(rendHtml());
         
         }
         
